@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class HelpPoint : MonoBehaviour {
+    
+    public string helpMsg;
+    
+    bool isMessaged;
+    
+    public void SendMessageToHelp() {
+        
+        if ( isMessaged )
+            return;
+        
+        isMessaged = true;
+        
+        GameManager.instance.LevelFailedByCrash();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SpeedLimitZoneArea : MonoBehaviour
+{
+
+	public int speedLimit=60;
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LevelObj
+{
+	public GameObject levelObj;
+	public ZenFulcrum.Track.Track track;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageSender : MonoBehaviour {
+
+	public int taskValue;
+	public string message="" , typeOfMsg="";
+}
