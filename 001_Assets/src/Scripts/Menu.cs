@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.Purchasing;
-using Stores;
 public class Menu : MonoBehaviour 
 {
 	public static Menu instance;

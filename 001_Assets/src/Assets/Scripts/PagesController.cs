@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using ZenFulcrum.Track;
-using UnityStandardAssets.Vehicles.Train;
-using RootMotion.Dynamics;
-using PathologicalGames;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;

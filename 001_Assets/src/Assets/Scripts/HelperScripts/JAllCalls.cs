@@ -237,12 +237,7 @@ public class JAllCalls : MonoBehaviour
     {
         if (Menu.instance)
         {
-            Menu.instance.OnCallBackSignWithGoogle();
-        }
-
-        if (SignInPage.instance)
-        {
-            SignInPage.instance.OnCallBackSignWithGoogle();
+            Menu.instance.CallBackSignInGoogle();
         }
     }
 

@@ -1,18 +1,11 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.Purchasing;
 using System;
 using System.Security.Cryptography;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using ZenFulcrum.Track;
 using System.Text;
-
-[System.Serializable]
-public class LevelObj
-{
-    public GameObject levelObj;
-}
 
 public class GameManager : MonoBehaviour
 {
