@@ -20,6 +20,12 @@ public static class Player
 	{
 		output.Clear();
 		EngineLoop.Reset();
+		// A new process: the game's static counters and the plug-ins' static state start over.
+		Menu.countSBig = 0;
+		GameManager.rateCount = 0;
+		PagesController.adsCount = 0;
+		AppLovin.Reset();
+		SPFacebook.Reset();
 		errorsSaid = 0;
 		loadsSaid = 0;
 		EngineLoop.SceneBuilder = Scenes.Build;

@@ -146,7 +146,7 @@ public static class Scenes
 		pages.set2 = Obj("set2", canvas, false);
 		for (int i = 1; i <= 20; i++) {
 			GameObject locker = Obj("LevelLocker" + i, i <= 10 ? pages.set1 : pages.set2);
-			Script<LevelLocker>(locker);
+			Script<LevelLocker>(locker).levelNo = i;
 			Obj("lock", locker);
 		}
 		pages.nextBtn = MakeButton("nextBtn", canvas, true);
@@ -231,7 +231,13 @@ public static class Scenes
 		loader.allTracks = tracks;
 		foreach (Track t in tracks)
 			loader.currentCointainer.Add(new TrackMeshCointer(new Mesh(), new Mesh()));
-		Script<SubTimer>(Obj("SubTimer")).timeTextUI = Txt("subTimerText", ui);	// updateDelay stays 0 as the script has it
+		SubTimer timer = Script<SubTimer>(Obj("SubTimer"));
+		timer.timeTextUI = Txt("subTimerText", ui);
+		timer.prefString = "NextGiftTime";
+		timer.dicKeyType = "gift";
+		timer.keys = new[] { "gift" };
+		timer.text = "{0}";
+		timer.updateDelay = 1;
 	}
 
 	// The saved level's track layout: tracks with a junction, and one named trigger of each kind the train meets.

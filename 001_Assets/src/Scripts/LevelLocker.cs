@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class LevelLocker : MonoBehaviour {
 
+	public int levelNo = 0;
 	private GameObject lockObj;
 	// Use this for initialization
 	void Start () 
@@ -11,6 +12,7 @@ public class LevelLocker : MonoBehaviour {
 	}
 
 	public void CheckLock(){
+		lockObj.SetActive (!GameData.IsLevelUnLock (levelNo));
 	}
 	
 	// Update is called once per frame

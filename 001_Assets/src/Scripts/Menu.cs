@@ -464,7 +464,7 @@ public class Menu : MonoBehaviour
 	{
 		loadingImage.fillAmount = 0;
 		for (int i = 0; i < 100; i++) {
-			loadingImage.fillAmount = (loadingImage.fillAmount * i) / 100;
+			loadingImage.fillAmount = i / 100.0f;
 			yield return new WaitForSeconds (0.03f);
 		}
 	}

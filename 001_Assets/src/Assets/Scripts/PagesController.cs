@@ -611,11 +611,14 @@ public class PagesController : MonoBehaviour
 
 	public void On20GemPack()
 	{
-
+		if (JAllCalls.instance)
+			JAllCalls.instance.OnPurchaseItem(1);
 	}
 
 	public void On200GemPack()
 	{
+		if (JAllCalls.instance)
+			JAllCalls.instance.OnPurchaseItem(2);
 	}
 
 	public void SuccessfullCoinCallBack()
@@ -670,8 +673,8 @@ public class PagesController : MonoBehaviour
 
 	void ShowCBigAds()
 	{
-		if (GameObject.Find("AdController") != null) {
-			GameObject.Find("AdController").SendMessage("ShowCBigAds");
+		if (JAllCalls.instance) {
+			JAllCalls.instance.ShowBigAd();
 		}
 	}
 

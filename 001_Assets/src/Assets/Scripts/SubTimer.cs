@@ -29,6 +29,8 @@ public int hoursToGo = 0;
 
 	// Use this for initialization
 	void Start () {
+		if (PlayerPrefs.GetString(prefString) == string.Empty)
+			StartNextTime ();
 	}
 	
 	void Awake () {

@@ -34,6 +34,11 @@ public class TurnerHandler : MonoBehaviour
         }
 
 
+        if (col.GetComponent<HelpPoint>())
+        {
+            TutotorialController.instance.HelpFor(col.GetComponent<HelpPoint>().helpMsg);
+        }
+
         if(col.GetComponent<SpeedLimitZoneArea>())
         {
             GameManager.instance.ChangeSpeedLimit(col.GetComponent<SpeedLimitZoneArea>().speedLimit);

@@ -393,9 +393,10 @@ public class JAllCalls : MonoBehaviour
 
     public void CallBackItemPurchased(int itemId)
     {
-        if (Menu.instance)
+        PagesController pages = FindObjectOfType<PagesController>();
+        if (pages)
         {
-            Menu.instance.OnCallBackPurchasedItem(itemId);
+            pages.ItemPurchaseSuccessfully(itemId);
         }
     }
 

@@ -145,7 +145,7 @@ public class JAdController : MonoBehaviour
         {
             return;
         }
-        switch (at)
+        switch (at.ToLower())
         {
             case "menu":
                 SendMessage("Show" + serverXml.whichAdsOnPage.menu, SendMessageOptions.DontRequireReceiver);
@@ -153,25 +153,25 @@ public class JAdController : MonoBehaviour
             case "settings":
                 SendMessage("Show" + serverXml.whichAdsOnPage.settings, SendMessageOptions.DontRequireReceiver);
                 break;
-            case "store":
+            case "storepage":
                 SendMessage("Show" + serverXml.whichAdsOnPage.store, SendMessageOptions.DontRequireReceiver);
                 break;
-            case "levelSel":
+            case "levelsel":
                 SendMessage("Show" + serverXml.whichAdsOnPage.levelSel, SendMessageOptions.DontRequireReceiver);
                 break;
-            case "levelCom":
+            case "levelcom":
                 SendMessage("Show" + serverXml.whichAdsOnPage.levelCom, SendMessageOptions.DontRequireReceiver);
                 break;
-            case "levelFail":
+            case "levelfail":
                 SendMessage("Show" + serverXml.whichAdsOnPage.levelFail, SendMessageOptions.DontRequireReceiver);
                 break;
-            case "pause":
+            case "levelpas":
                 SendMessage("Show" + serverXml.whichAdsOnPage.pause, SendMessageOptions.DontRequireReceiver);
                 break;
-            case "gameWin":
+            case "gamewin":
                 SendMessage("Show" + serverXml.whichAdsOnPage.gameWin, SendMessageOptions.DontRequireReceiver);
                 break;
-            case "upgrade":
+            case "upgradepage":
                 SendMessage("Show" + serverXml.whichAdsOnPage.upgrade, SendMessageOptions.DontRequireReceiver);
                 break;
             case "other":
