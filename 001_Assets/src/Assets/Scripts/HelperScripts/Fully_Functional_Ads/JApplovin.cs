@@ -11,6 +11,7 @@ public class JApplovin : MonoBehaviour
         AppLovin.SetUnityAdListener(this.gameObject.name);
 
         Invoke("LoadInterestitialAd", 0.5f);
+        Invoke("LoadRewardedVideo", 0.5f);
     }
 
     public void LoadInterestitialAd()
