@@ -5,7 +5,7 @@ public class LevelLocker : MonoBehaviour {
 	public int levelNo = 0;
 	private GameObject lockObj;
 	// Use this for initialization
-	void Start () 
+	void OnEnable () 
 	{
 		lockObj = transform.Find ("lock").gameObject;
 		CheckLock ();
