@@ -172,6 +172,7 @@ public static class Scenes
 		gm.healthInt = Obj("healthInt", ui).AddComponent<Image>();
 		Off(gm, canvas, "pausePage", "RatePanel", "saveObj", "levelFailedPage", "levelCompletePage", "loadingObj", "hand", "brakeHande");
 		gm.levelCompletePage.AddComponent<AudioSource>();
+		gm.saveObj.AddComponent<Animator>();
 		Texts(gm, gm.levelCompletePage, "currentXpPoint_Com", "totalXpPoints", "coinsEarnTxt_Com");
 		gm.stars = new GameObject[3];
 		for (int i = 0; i < 3; i++)
@@ -240,12 +241,12 @@ public static class Scenes
 		timer.updateDelay = 1;
 	}
 
-	// The saved level's track layout: tracks with a junction, and one named trigger of each kind the train meets.
+	// The saved level's track layout: tracks with two junctions (right, left) and a named trigger of each kind the train meets.
 	static Track[] Layout(LevelObj level)
 	{
 		GameObject layout = Obj("TrackLayout", level.levelObj);
-		Track[] tracks = new Track[4];
-		for (int i = 0; i < 4; i++) {
+		Track[] tracks = new Track[5];
+		for (int i = 0; i < 5; i++) {
 			GameObject t = Obj("Track" + (i + 1), layout);
 			t.AddComponent<MeshCollider>();
 			tracks[i] = t.AddComponent<Track>();
@@ -269,8 +270,15 @@ public static class Scenes
 		connecter.alreadyConnectedTrack = tracks[1];
 		connecter.NextconnectingTrack = tracks[2];
 		connecter.crashObj = Trigger("JunctionCrash", junction);
-		Script<CrashPoint>(connecter.crashObj).helpMsg = "Crash";
-		Script<CrashPoint>(Trigger("CrashPoint", layout)).helpMsg = "Crash";
+		Script<CrashPoint>(connecter.crashObj);
+		Script<CrashPoint>(Trigger("CrashPoint", layout));
+		connecter = Script<ConnecterHandler>(Trigger("JunctionLeft", layout));
+		connecter.direction = -1;
+		connecter.currentTrack = tracks[2];
+		connecter.alreadyConnectedTrack = tracks[3];
+		connecter.NextconnectingTrack = tracks[4];
+		connecter.crashObj = Trigger("JunctionLeftCrash", connecter.gameObject);
+		Script<CrashPoint>(connecter.crashObj);
 
 		GameObject crossing = Obj("RailwayCrossing", layout);
 		RailWayGate gate = Script<RailWayGate>(crossing);
@@ -290,7 +298,7 @@ public static class Scenes
 		gateTrain.obstacle = Obj("GateTrainObstacle", trainGate);
 		gateTrain.allSupportingAnimator = new Animator[] { Obj("GateTrainBarrier", trainGate).AddComponent<Animator>() };
 
-		foreach (string help in new string[] { "FirstTimeBreak", "Break", "StopNow", "ReadyForRight", "Right", "ReadyForLeft", "Left" })
+		foreach (string help in new string[] { "FirstTimeBreak", "Break", "StopNow", "Crash", "ReadyForRight", "Right", "ReadyForLeft", "Left" })
 			Script<HelpPoint>(Trigger("Help" + help, layout)).helpMsg = help;
 		Script<DestinationHandler>(Trigger("Destination", layout));
 		return tracks;
@@ -394,7 +402,9 @@ public static class Scenes
 	{
 		GameObject go = Obj(name, parent);
 		go.AddComponent<MeshRenderer>();
-		Script<LightBlinker>(go);
+		LightBlinker blinker = Script<LightBlinker>(go);
+		blinker.lightOn = new Texture2D(1, 1);
+		blinker.lightOff = new Texture2D(1, 1);
 		return go;
 	}
 

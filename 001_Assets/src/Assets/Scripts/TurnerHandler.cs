@@ -51,6 +51,10 @@ public class TurnerHandler : MonoBehaviour
         {
             startTime = Time.time;
         }
+        if (col.GetComponent<ConnecterHandler>())
+        {
+            isconnected = false;
+        }
     }
     private void OnTriggerStay(Collider col)
     {

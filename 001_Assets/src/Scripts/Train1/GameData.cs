@@ -78,7 +78,7 @@ public static class GameData {
 
         public static int GetTrainSpeed(int trainNo)
         {
-            return PlayerPrefs.GetInt("Train" + trainNo+"Speed",6);
+            return PlayerPrefs.GetInt("Train" + trainNo+"Speed",120);
         }
         public static void SetTrainSpeed(int trainNo,int speedvalue)
         {

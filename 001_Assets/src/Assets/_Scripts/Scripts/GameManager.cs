@@ -1159,6 +1159,8 @@ public class GameManager : MonoBehaviour
         yield return new WaitForSeconds(3.0f);
         for (int i = 0; i < 100; i++)
         {
+            if (typeValue == 0)
+                yield break;
             if (speedSlider.value * maxSliderValue > typeValue)
             {
                 isLimitBreak = true;
