@@ -115,6 +115,8 @@ public static class Scenes
 		menu.loadingText = Txt("loadingText", menu.loadingObj);
 		menu.loadingImage = Obj("loadingImage", menu.loadingObj).AddComponent<Image>();
 		menu.coins = Txt("coins", canvas);
+		menu.signInSprite = new Sprite { name = "signInSprite" };	// the Google button's two faces
+		menu.signOutSprite = new Sprite { name = "signOutSprite" };
 	}
 
 	// The second menu scene, run by PagesController.

@@ -644,7 +644,7 @@ public class Menu : MonoBehaviour
 			UpdateCurrency ();
 			break;
 		case "Coins3X":
-			if (watchCount >= 3) 
+			if (++watchCount >= 3) 
 			{
 				watchCount = 0;
 				ShowPopUp (page_successGetCoins);
@@ -652,12 +652,11 @@ public class Menu : MonoBehaviour
 				UpdateCurrency ();
 			} 
 			else {
-				watchCount++;
 				ShowReward ();
 			}
 			break;
 		case "Coins5X":
-			if (watchCount >= 5) 
+			if (++watchCount >= 5) 
 			{
 				watchCount = 0;
 				ShowPopUp (page_successGetCoins);
@@ -665,7 +664,6 @@ public class Menu : MonoBehaviour
 				UpdateCurrency ();
 			} 
 			else {
-				watchCount++;
 				ShowReward ();
 			}
 			break;
