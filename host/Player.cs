@@ -32,6 +32,8 @@ public static class Player
 		string adServer = "file://" + AppContext.BaseDirectory.Replace('\\', '/').TrimEnd('/') + "/AdServer/";
 		JAds.xmlUrl = adServer + "indiantraindrivesimulatornew.xml";
 		JAds.imagePathUrl = adServer;
+		EngineLoop.LoadScene("Splash");	// the game's first scene: the services object, kept across loads
+		EngineLoop.RunSeconds(1);	// while it shows, the ad config and the house-ad icons load
 		EngineLoop.LoadScene(firstScene);
 		EngineLoop.Step(3);
 		return Said();

@@ -38,6 +38,8 @@ public static class Scenes
 		case "TutorialGhost":
 			BuildGame(false);
 			break;
+		case "Splash":
+			break;
 		default:
 			Debug.LogError("Scene '" + name + "' couldn't be loaded: the host builds Menu, Pages, InGame and TutorialGhost");
 			break;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,16 +9,6 @@ using Object = UnityEngine.Object;
 public class AdsTests
 {
 	const string Store = "https://play.google.com/store/apps/details?id=com.example.";
-
-	// The ad config and its icons come by WWW in the background: frames run until they are there.
-	static void Await(Func<bool> done)
-	{
-		for (int i = 0; i < 400 && !done(); i++) {
-			Thread.Sleep(5);
-			EngineLoop.Step();
-		}
-		Assert.True(done());
-	}
 
 	static MoreGameIcon[] Icons()
 	{
@@ -30,7 +19,7 @@ public class AdsTests
 	static void Start()
 	{
 		Player.Start("Menu");
-		Await(() => Icons().All(i => i.url != "") && JMoreGamesManager.instance.smallAdIcon.url != "");
+		Assert.True(Icons().All(i => i.url != "") && JMoreGamesManager.instance.smallAdIcon.url != "");
 	}
 
 	// The config server answers `xml`: Player.Start has set JAds.xmlUrl and JAdController read it on the first frame,
@@ -43,7 +32,7 @@ public class AdsTests
 		Object.Destroy(JAllCalls.instance.gameObject);
 		SceneManager.LoadScene("Menu");
 		Player.Run("wait 0.1");
-		Await(() => Object.FindObjectOfType<JAdController>().serverXml.whichAdsOnPage.menu != "");
+		Assert.True(Object.FindObjectOfType<JAdController>().serverXml.whichAdsOnPage.menu != "");
 	}
 
 	// The network that showed an interstitial or video while `show` ran.
@@ -154,6 +143,8 @@ public class AdsTests
 	{
 		Player.Start("Menu");
 		AppLovin.hasFill = false;
+		JAllCalls.instance.ShowApplovinInterestitial();	// the ads loaded at start
+		JAllCalls.instance.ShowApplovinRewardedVideo();
 		Player.Run("wait 1");
 		Assert.False(JAllCalls.instance.ShowApplovinInterestitial());
 		Assert.False(JAllCalls.instance.ShowApplovinRewardedVideo());
@@ -164,7 +155,7 @@ public class AdsTests
 			Assert.True(JAllCalls.instance.ShowApplovinRewardedVideo());
 			Player.Run("wait 0.1");
 		}
-		Assert.Equal(new[] { "interstitial", "rewarded", "interstitial", "rewarded" }, AppLovin.Shown);
+		Assert.Equal(new[] { "interstitial", "rewarded", "interstitial", "rewarded", "interstitial", "rewarded" }, AppLovin.Shown);
 		Assert.Empty(EngineLoop.Errors);
 	}
 

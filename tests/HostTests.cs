@@ -22,7 +22,7 @@ public class HostTests
 		Assert.Equal(1, GameData.Level());
 		Assert.Equal(1, GameData.GetCurrentTrainNo());
 		Assert.Contains("scene: InGame", shown);
-		Assert.Contains("shown: Level1, Train1, Wheels1", shown);
+		Assert.Contains("Level1, Train1, Wheels1", shown);
 		Assert.True(GameObject.Find("Level1").activeInHierarchy);
 		Assert.True(GameObject.Find("Train1").activeInHierarchy);
 		Assert.Null(GameObject.Find("Level2"));

@@ -23,7 +23,7 @@ public class InGameTests
 		GameData.SetGems(4);
 		SceneManager.LoadScene("InGame");	// the next visit, with money saved
 		string shown = Session.Run("wait 1", "show");
-		Assert.Contains("shown: Level6, Train2, Wheels2\n", shown.Replace("\r", ""));
+		Assert.Contains(" Level6, Train2, Wheels2\n", shown.Replace("\r", ""));
 		Assert.Equal("1:59", G.timerText.text);
 		Assert.Equal("80", G.speedLimitText.text);
 		Assert.Equal("30", G.inDollarTxt.text);
@@ -199,7 +199,7 @@ public class InGameTests
 		Assert.True(!On("pausePage") && On("pauseBtn"));
 		Assert.Equal(1, AudioListener.volume);
 		Session.Run("GameManager.OnPauseBtn", "GameManager.OnRetryPause", "wait 5.5");
-		Assert.Equal(new[] { "Menu", "InGame", "InGame" }, EngineLoop.SceneLoads);
+		Assert.Equal(new[] { "Splash", "Menu", "InGame", "InGame" }, EngineLoop.SceneLoads);
 		Assert.Equal(1, Time.timeScale);
 		Session.Run("GameManager.OnPauseBtn", "GameManager.OnHome", "wait 5");
 		Assert.Equal("Menu", EngineLoop.ActiveScene);

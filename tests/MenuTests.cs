@@ -22,20 +22,17 @@ public class MenuTests
 	[Fact]
 	public void OpeningTheMenuShowsCoinsSetsMusicAndTheAdvanceAd()
 	{
-		Player.Start("Pages");
-		for (int i = 0; i < 1000 && string.IsNullOrEmpty(JMoreGamesManager.instance.bigAdIcon.url); i++) {
-			System.Threading.Thread.Sleep(5);	// the house-ad config is read in the background: it arrives before the run's first menu
-			EngineLoop.Step();
-		}
+		Player.Start("Menu");
+		Assert.True(JMoreGamesManager.instance.bigAdPage.activeSelf);
 		GameData.SetCoins(1234);
 		PlayerPrefs.SetInt("OneTimeMusicCheck", 1);
 		PlayerPrefs.SetString("Music", "Off");
-		for (int visit = 1; visit <= 5; visit++) {
+		for (int visit = 2; visit <= 5; visit++) {
 			Session.Run("JMoreGamesManager.HideAll", visit == 2 ? "wait 20" : "wait 1");
 			int ads = JGoogleAds.instance.shown.Count;
 			SceneManager.LoadScene("Menu");
 			Session.Run("wait 1");
-			Assert.True((visit == 1 || visit == 5) == JMoreGamesManager.instance.bigAdPage.activeSelf, "visit " + visit);
+			Assert.True((visit == 5) == JMoreGamesManager.instance.bigAdPage.activeSelf, "visit " + visit);
 			if (visit == 2)
 				Assert.Equal(new[] { "interstitial" }, JGoogleAds.instance.shown.Skip(ads));	// the menu page's network: Admob
 		}
@@ -158,7 +155,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M8 rewarded videos: unlock the clicked locked level; +500; +1000; three in a row +1500
+	// M8 rewarded videos: unlock the clicked locked level; +500; +1000; three in a row +1500; five in a row +4000
 	[Fact]
 	public void RewardedVideosUnlockTheLevelAndGiveCoins()
 	{
@@ -178,6 +175,9 @@ public class MenuTests
 		Assert.Equal(3000, GameData.GetCoins());
 		Assert.Equal("3000", M.coins.text);
 		Assert.True(M.page_successGetCoins.activeSelf);
+		Session.Run("Menu.ContinousWatch5Time");
+		Assert.Equal(videos + 8, Videos);
+		Assert.Equal(7000, GameData.GetCoins());
 		Assert.Empty(EngineLoop.Errors);
 	}
 

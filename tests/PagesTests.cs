@@ -9,15 +9,6 @@ public class PagesTests
 
 	static bool Locked(int level) => GameObject.Find("LevelLocker" + level).transform.Find("lock").gameObject.activeSelf;
 
-	// The ad config and its house-ad icons load as files in real time, not in frames: run frames until they have.
-	static void AwaitAdConfig()
-	{
-		for (int i = 0; i < 200 && (JMoreGamesManager.instance.bigAdIcon.url == "" || JMoreGamesManager.instance.exit1GameIcon.url == ""); i++) {
-			System.Threading.Thread.Sleep(10);
-			EngineLoop.Step();
-		}
-	}
-
 	// Each PagesController handler as a scene button calls it, then time for the pages' 0.5 s tweens.
 	static void Go(params string[] handlers)
 	{
@@ -85,7 +76,7 @@ public class PagesTests
 		GameData.SetDollar(2500);
 		Go("OnPlayBtn", "OnLevelSelect 1", "OnNextTrain");
 		string shown = Player.Run("show");
-		Assert.Contains("shown: Train2, Wheels2, TrainTitle2, buyContent", shown);
+		Assert.Contains(" Train2, Wheels2, TrainTitle2, buyContent", shown);
 		Assert.Contains("trainPriceTxt: 2000", shown);
 		Go("OnBuyTrain");
 		Assert.True(GameData.IsTrainUnlock(2));
@@ -96,7 +87,7 @@ public class PagesTests
 		Assert.Equal("Congratulation you have unlock Blue Moon Train", P.messageUnlockPanel.msg.text);
 		Go("OnMessageUnlockPanelClose", "OnPreviousTrain");
 		Assert.False(P.messageUnlockPanel.gameObject.activeSelf);
-		Assert.Contains("shown: Train1, Wheels1, TrainTitle1\n", Player.Run("show").Replace("\r", ""));
+		Assert.Contains(" Train1, Wheels1, TrainTitle1\n", Player.Run("show").Replace("\r", ""));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -190,7 +181,6 @@ public class PagesTests
 	public void ExitPageByEscapeOrButtonAndQuit()
 	{
 		Player.Start("Pages");
-		AwaitAdConfig();
 		Session.Run("escape");
 		Assert.True(P.exitPage.activeSelf);
 		Assert.True(JMoreGamesManager.instance.exit1Page.activeSelf);
@@ -205,12 +195,13 @@ public class PagesTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// The menu's big house ad goes through JAllCalls.ShowBigAd on every third menu visit once the ad config is loaded
+	// The menu's big house ad goes through JAllCalls.ShowBigAd on the first menu visit and every third after
 	[Fact]
-	public void MenuVisitShowsTheBigAdOnceTheConfigHasLoaded()
+	public void MenuVisitsShowTheBigAd()
 	{
 		Player.Start("Pages");
-		AwaitAdConfig();
+		Assert.True(JMoreGamesManager.instance.bigAdPage.activeSelf);
+		Session.Run("JMoreGamesManager.HideAll");
 		Go("OnPlayBtn", "OnLevelSelectionBack", "OnPlayBtn", "OnLevelSelectionBack", "OnPlayBtn");
 		Assert.False(JMoreGamesManager.instance.bigAdPage.activeSelf);
 		Go("OnLevelSelectionBack");

@@ -44,13 +44,13 @@ public class JGoogleAds : MonoBehaviour
 	public bool ShowRewardedVideo()
 	{
 		bool show = rewardedLoaded;
+		rewardedLoaded = false;
+		RequestRewardedVideo();	// the next video loads before this one's reward is reported
 		if (show) {
-			rewardedLoaded = false;
 			shown.Add("rewarded");
 			if (JAllCalls.instance)
 				JAllCalls.instance.OnCallBackRewardedVideo();
 		}
-		RequestRewardedVideo();
 		return show;
 	}
 }

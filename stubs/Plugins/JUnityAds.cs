@@ -36,13 +36,13 @@ public class JUnityAds : MonoBehaviour
 	public bool ShowRewardedVideo()
 	{
 		bool show = rewardedLoaded;
+		rewardedLoaded = false;
+		Load();	// the next video loads before this one's reward is reported
 		if (show) {
-			rewardedLoaded = false;
 			shown.Add("rewarded");
 			if (JAllCalls.instance)
 				JAllCalls.instance.OnCallBackRewardedVideo();
 		}
-		Load();
 		return show;
 	}
 }

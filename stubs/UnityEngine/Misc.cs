@@ -123,7 +123,7 @@ namespace UnityEngine {
 
 		public WWW(string url) {
 			this.url = url;
-			Task.Run(() => Fetch(url));
+			_ = Fetch(url);	// a file:// read is done at once, an http(s) one in the background
 		}
 
 		async Task Fetch(string address) {
