@@ -206,7 +206,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G10 next goes to the menu; every fourth completion the rate panel: rate now, later, never
+	// G10 next goes to the menu; every fourth completion the rate panel: rate now, later, never; none once rated
 	[Fact]
 	public void NextAndTheRatePanel()
 	{
@@ -230,6 +230,13 @@ public class InGameTests
 		Session.Run("GameManager.OnNeverRate");
 		Assert.False(On("RatePanel"));
 		Assert.True(GameData.isRated());
+		Session.Run("wait 5");
+		Assert.Equal("Menu", EngineLoop.ActiveScene);
+		// rated: the next fourth completion, in the same run, goes to the menu without the panel
+		UnityEngine.SceneManagement.SceneManager.LoadScene("InGame");
+		GameManager.rateCount = 3;
+		Session.Run("wait 0.2", "enter Destination", "stay Destination 3.2", "GameManager.OnPlayLevelCom");
+		Assert.False(On("RatePanel"));
 		Session.Run("wait 5");
 		Assert.Equal("Menu", EngineLoop.ActiveScene);
 		Assert.Empty(EngineLoop.Errors);

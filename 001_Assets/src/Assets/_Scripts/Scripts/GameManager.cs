@@ -928,7 +928,7 @@ public class GameManager : MonoBehaviour
         ++rateCount;
         GameData.SetIsFrom("Com");
 
-        if (rateCount > 3)
+        if (rateCount > 3 && !GameData.isRated())
         {
             RatePanel.SetActive(true);
             rateCount = 0;
