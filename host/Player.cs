@@ -100,9 +100,16 @@ public static class Player
 		}
 	}
 
+	// The store's answers to a payment: no player's tap makes them.
+	static readonly string[] storeAnswers = { "JAllCalls.CallBackItemPurchased", "JAllCalls.OnPurchaseNoAds", "PagesController.ItemPurchaseSuccessfully" };
+
 	// Class.Method [argument]: the handler a scene's button calls, on the live component of that class.
 	static void Call(string handler, string arg)
 	{
+		if (Array.IndexOf(storeAnswers, handler) >= 0) {
+			Say("refused: " + handler + " is the store's answer to a payment, not a player's tap");
+			return;
+		}
 		string className = handler.Substring(0, handler.LastIndexOf('.'));
 		string methodName = handler.Substring(handler.LastIndexOf('.') + 1);
 		Type type = typeof(GameManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == className && typeof(Component).IsAssignableFrom(t));

@@ -188,7 +188,7 @@ public class AdsTests
 		Session.Run("PagesController.On200GemPack", "wait 1");
 		Assert.Equal(new[] { 2 }, JInApp.instance.requested);
 		Assert.Equal(0, GameData.GetTotalGems());
-		JInApp.instance.CompletePurchaseForTest(2);
+		JAllCalls.instance.CallBackItemPurchased(2);
 		Assert.Equal(200, GameData.GetTotalGems());
 		Assert.Empty(EngineLoop.Errors);
 	}

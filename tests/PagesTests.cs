@@ -122,10 +122,10 @@ public class PagesTests
 		Go("OnPlayBtn", "OnStoreClick", "On20GemPack", "On200GemPack");
 		Assert.Equal(new[] { 1, 2 }, JInApp.instance.requested);
 		Assert.Equal(0, GameData.GetTotalGems());
-		JInApp.instance.CompletePurchaseForTest(1);
+		JAllCalls.instance.CallBackItemPurchased(1);
 		Assert.Equal(20, GameData.GetTotalGems());
 		Assert.Equal("20", P.gemsTxt.text);
-		JInApp.instance.CompletePurchaseForTest(2);
+		JAllCalls.instance.CallBackItemPurchased(2);
 		Assert.Equal(220, GameData.GetTotalGems());
 		Go("TwoHundredCoinsBuy");
 		Assert.Equal(215, GameData.GetTotalGems());

@@ -12,11 +12,4 @@ public class JInApp : MonoBehaviour
 
 	public void PurchaseItem(int itemNo) { requested.Add(itemNo); }
 	public void RestorePurchases() { }
-
-	// For tests only (nothing in the game or host calls it): the store reports itemNo as paid.
-	public void CompletePurchaseForTest(int itemNo)
-	{
-		if (JAllCalls.instance)
-			JAllCalls.instance.CallBackItemPurchased(itemNo);
-	}
 }
