@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 public static class Player
 {
 	static StringBuilder output = new StringBuilder();
-	static int errorsSaid, loadsSaid;
+	static int errorsSaid, loadsSaid, deviceSaid;
 
 	// A new run of the game on firstScene ("Menu", "Pages", "InGame" or "TutorialGhost"); returns what it printed.
 	public static string Start(string firstScene = "Menu")
@@ -28,6 +28,7 @@ public static class Player
 		SPFacebook.Reset();
 		errorsSaid = 0;
 		loadsSaid = 0;
+		deviceSaid = 0;
 		EngineLoop.SceneBuilder = Scenes.Build;
 		string adServer = "file://" + AppContext.BaseDirectory.Replace('\\', '/').TrimEnd('/') + "/AdServer/";
 		JAds.xmlUrl = adServer + "indiantraindrivesimulatornew.xml";
@@ -182,17 +183,27 @@ public static class Player
 		return false;
 	}
 
-	// show: the scene, the active pages and popups, animated panels that are in, every active Text and the saved values.
+	// show: the scene, the active pages, popups and other switched objects and clones, animated panels that are in (not out
+	// again), the volumes, every active Text and Image and the saved values.
 	static void Show()
 	{
 		Say("scene: " + EngineLoop.ActiveScene);
-		Say("shown: " + string.Join(", ", Scenes.Switched.Where(go => go != null && go.activeInHierarchy).Select(go => go.name)));
 		List<GameObject> live = EngineLoop.SceneObjects().Where(go => go.activeInHierarchy).ToList();
-		Say("in: " + string.Join(", ", live.Where(go => go.GetComponent<Animator>() && go.GetComponent<Animator>().GetBool("In")).Select(go => go.name)));
-		foreach (GameObject go in live)
+		Say("shown: " + string.Join(", ", Scenes.Switched.Where(go => go != null && go.activeInHierarchy).Select(Label)
+			.Concat(live.Where(go => go.name.EndsWith("(Clone)")).Select(go => go.name))));
+		Say("in: " + string.Join(", ", live.Where(go => go.GetComponent<Animator>() && go.GetComponent<Animator>().GetBool("In")
+			&& go.GetComponent<Animator>().SetAfter("In", "Out")).Select(go => go.name)));
+		Say("audio: listener " + F(AudioListener.volume) + string.Concat(live.SelectMany(go => go.GetComponents<AudioSource>())
+			.Where(a => a.enabled).Select(a => ", " + a.gameObject.name + " " + F(a.volume))));
+		foreach (GameObject go in live) {
 			foreach (Text text in go.GetComponents<Text>())
 				if (text.enabled)
-					Say("  " + go.name + ": " + (text.text ?? string.Empty).Replace("\n", "\\n"));
+					Say("  " + go.name + ": " + (text.text ?? string.Empty).Replace("\n", "\\n") + Colour(text));
+			foreach (Image image in go.GetComponents<Image>())
+				if (image.enabled)
+					Say("  " + go.name + ": image" + (image.sprite != null && !string.IsNullOrEmpty(image.sprite.name) ? " " + image.sprite.name : "")
+						+ (image.fillAmount < 1 ? " fill " + F(image.fillAmount) : "") + Colour(image));
+		}
 		Say("saved: Coins " + GameData.GetCoins() + ", Gems " + GameData.GetTotalGems() + ", Dollar " + GameData.GetTotalDollar() + ", Level " + GameData.Level());
 	}
 
@@ -207,6 +218,23 @@ public static class Player
 			EngineLoop.Errors.Add(what + ": " + e.GetType().Name + ": " + e.Message);
 			Console.Error.WriteLine(e.StackTrace);
 		}
+	}
+
+	// A switched object's name, with its parent's where several share it (the Pages lockers' "lock").
+	static string Label(GameObject go)
+	{
+		Transform parent = go.transform.parent;
+		return parent != null && Scenes.Switched.Count(o => o != null && o.name == go.name) > 1 ? parent.name + "/" + go.name : go.name;
+	}
+
+	static string Colour(Graphic graphic)
+	{
+		return graphic.color.Equals(Color.white) ? "" : " (colour " + graphic.color + ")";
+	}
+
+	static string F(float value)
+	{
+		return value.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
 	static float Number(string text)
@@ -230,11 +258,13 @@ public static class Player
 		Console.WriteLine(text);
 	}
 
-	// Scene loads and engine errors since the last command, then all that was printed.
+	// Scene loads, what the device showed outside the game and engine errors since the last command, then all that was printed.
 	static string Said()
 	{
 		for (; loadsSaid < EngineLoop.SceneLoads.Count; loadsSaid++)
 			Say("loaded scene " + EngineLoop.SceneLoads[loadsSaid]);
+		for (; deviceSaid < EngineLoop.Device.Count; deviceSaid++)
+			Say(EngineLoop.Device[deviceSaid]);
 		for (; errorsSaid < EngineLoop.Errors.Count; errorsSaid++)
 			Say("error: " + EngineLoop.Errors[errorsSaid]);
 		return output.ToString();

@@ -11,7 +11,8 @@ using Object = UnityEngine.Object;
 
 public static class Scenes
 {
-	// Objects that start off and that the game switches on: pages, popups, levels, trains. `show` lists the active ones.
+	// Objects that the game switches on and off: pages, popups, levels, trains (these start off), and lock and play
+	// buttons, lights and obstacles. `show` lists the active ones.
 	public static List<GameObject> Switched = new List<GameObject>();
 
 	static List<Component> toFill = new List<Component>();
@@ -99,8 +100,8 @@ public static class Scenes
 			LevelButton lb = Script<LevelButton>(b);
 			lb.levelNo = i;
 			lb.levelNoText = Txt("Level" + i + "No", b);
-			lb.playObj = Obj("Level" + i + "Play", b);
-			lb.lockObj = Obj("Level" + i + "Lock", b);
+			lb.playObj = Watch(Obj("Level" + i + "Play", b));
+			lb.lockObj = Watch(Obj("Level" + i + "Lock", b));
 			lb.lockStep = Obj("Level" + i + "Step", b);
 		}
 		menu.settingsObj = Obj("settingsObj", canvas);
@@ -117,6 +118,8 @@ public static class Scenes
 		menu.loadingText = Txt("loadingText", menu.loadingObj);
 		menu.loadingImage = Obj("loadingImage", menu.loadingObj).AddComponent<Image>();
 		menu.coins = Txt("coins", canvas);
+		foreach (string f in new[] { "train_UnlockBtn", "train_LockButton", "signInGoogle" })
+			typeof(Menu).GetField(f).SetValue(menu, Watch(Obj(f, canvas)));
 		menu.signInSprite = new Sprite { name = "signInSprite" };	// the Google button's two faces
 		menu.signOutSprite = new Sprite { name = "signOutSprite" };
 	}
@@ -151,7 +154,7 @@ public static class Scenes
 		for (int i = 1; i <= 20; i++) {
 			GameObject locker = Obj("LevelLocker" + i, i <= 10 ? pages.set1 : pages.set2);
 			Script<LevelLocker>(locker).levelNo = i;
-			Obj("lock", locker);
+			Watch(Obj("lock", locker));
 		}
 		pages.nextBtn = MakeButton("nextBtn", canvas, true);
 		pages.preBtn = MakeButton("preBtn", canvas, false);
@@ -170,7 +173,7 @@ public static class Scenes
 		GameManager gm = Script<GameManager>(go);
 		gm.hideIngameContentObj = new GameObject[] { ui };
 		Slider speed = gm.speedSlider = MakeSlider("SpeedSlider", ui, 0, 20, true);
-		gm.pauseBtn = Obj("pauseBtn", ui);
+		gm.pauseBtn = Watch(Obj("pauseBtn", ui));
 		Texts(gm, ui, "inDollarTxt", "inGesTxt", "messageTxt", "timerText", "xpText", "stopsText", "speedText", "speedLimitText");
 		gm.speedLimitText.gameObject.AddComponent<Animator>();
 		gm.healthInt = Obj("healthInt", ui).AddComponent<Image>();
@@ -229,6 +232,8 @@ public static class Scenes
 		popUps.popUp = Obj("popUp", canvas, false);
 		popUps.messageText = Txt("popUpText", popUps.popUp);
 		popUps.yesNoButtons = Obj("yesNoButtons", popUps.popUp);
+		foreach (string b in new[] { "popUpYes", "popUpNo" })	// wired in the editor to switch the popup off
+			Obj(b, popUps.yesNoButtons).AddComponent<Button>().onClick.AddListener(() => popUps.popUp.SetActive(false));
 		Track[] tracks = level >= 0 && level <= 20 ? Layout(gm.levelObj[level]) : new Track[0];
 		foreach (GameObject t in gm.trainsObj)
 			t.GetComponent<TrackCart>().CurrentTrack = tracks.Length > 0 ? tracks[0] : null;
@@ -287,7 +292,7 @@ public static class Scenes
 		GameObject crossing = Obj("RailwayCrossing", layout);
 		RailWayGate gate = Script<RailWayGate>(crossing);
 		gate.railwayState = RailWayGate.CurrentState.off;
-		gate.obstacle = Obj("GateObstacle", crossing);
+		gate.obstacle = Watch(Obj("GateObstacle", crossing));
 		gate.allSupportingAnimator = new Animator[] { Obj("GateBarrier", crossing).AddComponent<Animator>() };
 		gate.lightRed = new GameObject[] { Lamp("RedLight", crossing) };
 		gate.lightGreen = new GameObject[] { Lamp("GreenLight", crossing) };
@@ -299,7 +304,7 @@ public static class Scenes
 		trigger.messageTo = crossing;
 		GameObject trainGate = Obj("RailWayGateTrain", layout);
 		RailWayGateTrain gateTrain = Script<RailWayGateTrain>(trainGate);
-		gateTrain.obstacle = Obj("GateTrainObstacle", trainGate);
+		gateTrain.obstacle = Watch(Obj("GateTrainObstacle", trainGate));
 		gateTrain.allSupportingAnimator = new Animator[] { Obj("GateTrainBarrier", trainGate).AddComponent<Animator>() };
 
 		foreach (string help in new string[] { "FirstTimeBreak", "Break", "StopNow", "Crash", "ReadyForRight", "Right", "ReadyForLeft", "Left" })
@@ -321,6 +326,13 @@ public static class Scenes
 			go.SetActive(false);
 			Switched.Add(go);
 		}
+		return go;
+	}
+
+	// An object that starts on and that the game switches off: `show` lists it while it is on.
+	static GameObject Watch(GameObject go)
+	{
+		Switched.Add(go);
 		return go;
 	}
 
@@ -404,7 +416,7 @@ public static class Scenes
 
 	static GameObject Lamp(string name, GameObject parent)
 	{
-		GameObject go = Obj(name, parent);
+		GameObject go = Watch(Obj(name, parent));
 		go.AddComponent<MeshRenderer>();
 		LightBlinker blinker = Script<LightBlinker>(go);
 		blinker.lightOn = new Texture2D(1, 1);

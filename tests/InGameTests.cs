@@ -23,7 +23,7 @@ public class InGameTests
 		GameData.SetGems(4);
 		SceneManager.LoadScene("InGame");	// the next visit, with money saved
 		string shown = Session.Run("wait 1", "show");
-		Assert.Contains(" Level6, Train2, Wheels2\n", shown.Replace("\r", ""));
+		Assert.Contains(" Level6, Train2, Wheels2, ", shown);
 		Assert.Equal("1:59", G.timerText.text);
 		Assert.Equal("80", G.speedLimitText.text);
 		Assert.Equal("30", G.inDollarTxt.text);

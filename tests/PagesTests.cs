@@ -76,7 +76,8 @@ public class PagesTests
 		GameData.SetDollar(2500);
 		Go("OnPlayBtn", "OnLevelSelect 1", "OnNextTrain");
 		string shown = Player.Run("show");
-		Assert.Contains(" Train2, Wheels2, TrainTitle2, buyContent", shown);
+		Assert.Contains(" Train2, Wheels2, TrainTitle2, ", shown);
+		Assert.Contains(" buyContent", shown);
 		Assert.Contains("trainPriceTxt: 2000", shown);
 		Go("OnBuyTrain");
 		Assert.True(GameData.IsTrainUnlock(2));
@@ -87,7 +88,9 @@ public class PagesTests
 		Assert.Equal("Congratulation you have unlock Blue Moon Train", P.messageUnlockPanel.msg.text);
 		Go("OnMessageUnlockPanelClose", "OnPreviousTrain");
 		Assert.False(P.messageUnlockPanel.gameObject.activeSelf);
-		Assert.Contains(" Train1, Wheels1, TrainTitle1\n", Player.Run("show").Replace("\r", ""));
+		shown = Player.Run("show");
+		Assert.Contains(" Train1, Wheels1, TrainTitle1, ", shown);
+		Assert.DoesNotContain("buyContent", shown);
 		Assert.Empty(EngineLoop.Errors);
 	}
 

@@ -17,7 +17,7 @@ public class AdNetwork : MonoBehaviour
 		rewardedLoaded |= hasFill;
 	}
 
-	// Shows the loaded ad of that kind (rewarded, or else the interstitial slot), loads the next,
+	// Shows the loaded ad of that kind (rewarded, or else the interstitial slot) on the device's screen, loads the next,
 	// then reports a rewarded video's reward.
 	protected bool Show(string what)
 	{
@@ -28,11 +28,17 @@ public class AdNetwork : MonoBehaviour
 		else
 			interstitialLoaded = false;
 		Load();
+		Screen(show, what == "nonrewarded" ? "non-rewarded video" : rewarded ? "rewarded video" : what);
 		if (show) {
 			shown.Add(what);
 			if (rewarded && JAllCalls.instance)
 				JAllCalls.instance.OnCallBackRewardedVideo();
 		}
 		return show;
+	}
+
+	protected void Screen(bool shown, string kind)
+	{
+		EngineLoop.Device.Add("ad: " + GetType().Name + (shown ? " shows " : " has no ") + kind);
 	}
 }

@@ -43,6 +43,7 @@ public static class AppLovin
 
 	public static void ShowInterstitial()
 	{
+		EngineLoop.Device.Add("ad: AppLovin " + (interReady ? "shows" : "has no") + " interstitial");
 		if (!interReady)
 			return;
 		interReady = false;
@@ -53,6 +54,7 @@ public static class AppLovin
 
 	public static void ShowRewardedInterstitial()
 	{
+		EngineLoop.Device.Add("ad: AppLovin " + (rewardedReady ? "shows" : "has no") + " rewarded video");
 		if (!rewardedReady)
 			return;
 		rewardedReady = false;

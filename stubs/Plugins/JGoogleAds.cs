@@ -1,4 +1,6 @@
 // Stand-in for the game's Google Mobile Ads service (banner, interstitial, rewarded video; not the SDK).
+using UnityEngine;
+
 public class JGoogleAds : AdNetwork
 {
 	public static JGoogleAds instance;
@@ -8,13 +10,21 @@ public class JGoogleAds : AdNetwork
 
 	public void ShowBanner()
 	{
-		if (hasFill && !bannerShown) {
+		if (!hasFill)
+			Screen(false, "banner");
+		else if (!bannerShown) {
 			bannerShown = true;
 			shown.Add("banner");
+			Screen(true, "banner");
 		}
 	}
 
-	public void HideBanner() { bannerShown = false; }
+	public void HideBanner()
+	{
+		if (bannerShown)
+			EngineLoop.Device.Add("ad: JGoogleAds hides banner");
+		bannerShown = false;
+	}
 	public void RequestInterestial() { interstitialLoaded |= hasFill; }
 	public void RequestRewardedVideo() { rewardedLoaded |= hasFill; }
 	public bool ShowInterestial() { return Show("interstitial"); }

@@ -16,12 +16,14 @@ public class JGoogleServices : MonoBehaviour
 	public void SignIn()
 	{
 		Authenticated = true;
+		EngineLoop.Device.Add("Google Play: signed in");
 		Report();
 	}
 
 	public void SignOut()
 	{
 		Authenticated = false;
+		EngineLoop.Device.Add("Google Play: signed out");
 		Report();
 	}
 
@@ -31,13 +33,29 @@ public class JGoogleServices : MonoBehaviour
 			JAllCalls.instance.CallBackSignInGoogle();
 	}
 
-	public void ShowLeaderBoard() { if (Authenticated) shown.Add("leaderboard"); }
-	public void ShowAchievement() { if (Authenticated) shown.Add("achievements"); }
-	public void SubmitScore(int score) { if (Authenticated) lastScore = score; }
+	public void ShowLeaderBoard() { Board("leaderboard"); }
+	public void ShowAchievement() { Board("achievements"); }
+
+	void Board(string board)
+	{
+		if (Authenticated)
+			shown.Add(board);
+		EngineLoop.Device.Add("Google Play: " + board + (Authenticated ? " shown" : " not shown, not signed in"));
+	}
+
+	public void SubmitScore(int score)
+	{
+		if (!Authenticated)
+			return;
+		lastScore = score;
+		EngineLoop.Device.Add("Google Play: score " + score + " submitted");
+	}
 
 	public void UnlockAchivments(int id)
 	{
-		if (Authenticated && !achievements.Contains(id))
+		if (Authenticated && !achievements.Contains(id)) {
 			achievements.Add(id);
+			EngineLoop.Device.Add("Google Play: achievement " + id + " unlocked");
+		}
 	}
 }

@@ -10,6 +10,10 @@ public class JInApp : MonoBehaviour
 
 	void Awake() { instance = this; }
 
-	public void PurchaseItem(int itemNo) { requested.Add(itemNo); }
+	public void PurchaseItem(int itemNo)
+	{
+		requested.Add(itemNo);
+		EngineLoop.Device.Add("store: purchase dialog for item " + itemNo + ", answered unpaid");
+	}
 	public void RestorePurchases() { }
 }

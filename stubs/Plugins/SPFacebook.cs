@@ -89,6 +89,7 @@ public class SPFacebook : MonoBehaviour
 	{
 		StartCoroutine(Answer(true, () => {
 			IsLoggedIn = IsInited;
+			EngineLoop.Device.Add("Facebook: " + (IsLoggedIn ? "logged in" : "login failed"));
 			if (OnAuthCompleteAction != null) OnAuthCompleteAction(new FB_Result(IsLoggedIn ? null : "not initialized"));
 		}));
 	}
@@ -104,6 +105,7 @@ public class SPFacebook : MonoBehaviour
 	{
 		StartCoroutine(Answer(false, () => {
 			if (IsLoggedIn) userInfo = new FB_UserInfo { Id = "100001", Name = "Player" };
+			if (IsLoggedIn) EngineLoop.Device.Add("Facebook: user data loaded");
 			if (OnUserDataRequestCompleteAction != null) OnUserDataRequestCompleteAction(new FB_Result(IsLoggedIn ? null : "not logged in"));
 		}));
 	}
@@ -112,6 +114,7 @@ public class SPFacebook : MonoBehaviour
 	{
 		StartCoroutine(Answer(false, () => {
 			friendsList = new List<FB_UserInfo>();	// the signed-in player has no friends here
+			if (IsLoggedIn) EngineLoop.Device.Add("Facebook: friends data loaded");
 			if (OnFriendsDataRequestCompleteAction != null) OnFriendsDataRequestCompleteAction(new FB_Result(IsLoggedIn ? null : "not logged in"));
 		}));
 	}
@@ -120,6 +123,7 @@ public class SPFacebook : MonoBehaviour
 	{
 		StartCoroutine(Answer(true, () => {
 			FB_AppRequestResult r = new FB_AppRequestResult { IsSucceeded = IsInited };
+			EngineLoop.Device.Add("Facebook: " + (IsInited ? "invite sent" : "invite failed"));
 			if (IsInited) {
 				r.ReuqestId = (++requests).ToString();
 				foreach (FB_UserInfo f in friendsList)
@@ -133,6 +137,7 @@ public class SPFacebook : MonoBehaviour
 		string picture, string actionName, string actionLink, string reference)
 	{
 		posts.Add(link);
+		EngineLoop.Device.Add("Facebook: post " + link);
 		StartCoroutine(Answer(true, null));
 	}
 

@@ -80,19 +80,27 @@ namespace UnityEngine {
 		public static float volume { get; set; } = 1f;
 	}
 
-	// Only keeps the parameters; a trigger stays set until ResetTrigger.
+	// Only keeps the parameters, and the order they were last set in; a trigger stays set until ResetTrigger.
 	public class Animator : Behaviour {
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		readonly List<string> order = new List<string>();
 
 		T Get<T>(string name) => parameters.TryGetValue(name, out object v) && v is T t ? t : default(T);
-		public void SetBool(string name, bool value) => parameters[name] = value;
+		void Set(string name, object value) {
+			parameters[name] = value;
+			order.Remove(name);
+			order.Add(name);
+		}
+		public void SetBool(string name, bool value) => Set(name, value);
 		public bool GetBool(string name) => Get<bool>(name);
-		public void SetInteger(string name, int value) => parameters[name] = value;
+		public void SetInteger(string name, int value) => Set(name, value);
 		public int GetInteger(string name) => Get<int>(name);
-		public void SetFloat(string name, float value) => parameters[name] = value;
+		public void SetFloat(string name, float value) => Set(name, value);
 		public float GetFloat(string name) => Get<float>(name);
-		public void SetTrigger(string name) => parameters[name] = true;
-		public void ResetTrigger(string name) => parameters[name] = false;
+		public void SetTrigger(string name) => Set(name, true);
+		public void ResetTrigger(string name) => Set(name, false);
+		// Not Unity: for the host, whether parameter a was last set after parameter b (or b never was).
+		public bool SetAfter(string a, string b) => order.IndexOf(a) > order.IndexOf(b);
 	}
 
 	public class Collider : Component {

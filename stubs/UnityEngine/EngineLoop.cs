@@ -14,6 +14,8 @@ namespace UnityEngine {
 		public static string ActiveScene { get; private set; } = "";
 		public static List<string> SceneLoads = new List<string>();
 		public static List<string> OpenedUrls = new List<string>();
+		public static List<string> Device = new List<string>();	// what the device showed outside the game's canvas, in order
+		public static string SaveFolder;	// set by the host: persistentDataPath, where PlayerPrefs are kept between runs
 		public static bool QuitRequested;
 		public static List<string> Errors = new List<string>();
 		public static bool Verbose;
@@ -44,7 +46,7 @@ namespace UnityEngine {
 			building = false;
 			pendingScene = null;
 			ActiveScene = "";
-			SceneLoads.Clear(); OpenedUrls.Clear(); Errors.Clear();
+			SceneLoads.Clear(); OpenedUrls.Clear(); Device.Clear(); Errors.Clear();
 			QuitRequested = false;
 			Time.now = Time.unscaledNow = 0;
 			Time.delta = 0;
@@ -52,6 +54,7 @@ namespace UnityEngine {
 			Time.timeScale = 1;
 			Input.down.Clear(); Input.next.Clear();
 			PlayerPrefs.DeleteAll();
+			PlayerPrefs.Read();
 			Random.rng = new System.Random(Random.Seed);
 			Resources.cache.Clear();
 			AudioListener.volume = 1;

@@ -2,6 +2,7 @@
 // not Unity's code; written from the game's callers.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -28,7 +29,7 @@ namespace UnityEngine {
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 	}
 
-	// Kept in memory only.
+	// Kept in memory; with EngineLoop.SaveFolder set, read from its file at Reset and written there by Save.
 	public static class PlayerPrefs {
 		static readonly Dictionary<string, object> store = new Dictionary<string, object>();
 
@@ -41,7 +42,25 @@ namespace UnityEngine {
 		public static bool HasKey(string key) => store.ContainsKey(key);
 		public static void DeleteKey(string key) => store.Remove(key);
 		public static void DeleteAll() => store.Clear();
-		public static void Save() { }
+		static string SavedFile => EngineLoop.SaveFolder == null ? null : Path.Combine(EngineLoop.SaveFolder, "PlayerPrefs.txt");
+
+		public static void Save() {
+			if (SavedFile == null)
+				return;
+			Directory.CreateDirectory(EngineLoop.SaveFolder);
+			File.WriteAllLines(SavedFile, store.Select(p => p.Value.GetType().Name + "\t" + Uri.EscapeDataString(p.Key) + "\t"
+				+ Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
+		}
+
+		internal static void Read() {
+			if (SavedFile == null || !File.Exists(SavedFile))
+				return;
+			foreach (string[] p in File.ReadAllLines(SavedFile).Select(l => l.Split('\t')).Where(p => p.Length == 3)) {
+				string value = Uri.UnescapeDataString(p[2]);
+				store[Uri.UnescapeDataString(p[1])] = p[0] == "Int32" ? int.Parse(value, CultureInfo.InvariantCulture)
+					: p[0] == "Single" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+			}
+		}
 	}
 
 	public static class Application {
@@ -52,10 +71,18 @@ namespace UnityEngine {
 		public static string identifier => "com.example.indiantraindrivesimulator";
 		public static string productName => "Indian Train Drive Simulator";
 		public static string companyName => "Example Games";
-		public static string persistentDataPath => dataPath ?? (dataPath = Directory.CreateTempSubdirectory("persistent-").FullName);
+		public static string persistentDataPath => EngineLoop.SaveFolder ?? dataPath ?? (dataPath = Directory.CreateTempSubdirectory("persistent-").FullName);
 
-		public static void OpenURL(string url) => EngineLoop.OpenedUrls.Add(url);
-		public static void Quit() => EngineLoop.QuitRequested = true;
+		public static void OpenURL(string url) {
+			EngineLoop.OpenedUrls.Add(url);
+			EngineLoop.Device.Add("opened URL " + url);
+		}
+
+		public static void Quit() {
+			EngineLoop.QuitRequested = true;
+			EngineLoop.Device.Add("quit");
+		}
+
 		[Obsolete("Use SceneManager.LoadScene")]
 		public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
 	}
