@@ -28,7 +28,7 @@ public class AdNetwork : MonoBehaviour
 		else
 			interstitialLoaded = false;
 		Load();
-		Screen(show, what == "nonrewarded" ? "non-rewarded video" : rewarded ? "rewarded video" : what);
+		Screen((show ? "shows " : "has no ") + (what == "nonrewarded" ? "non-rewarded video" : rewarded ? "rewarded video" : what));
 		if (show) {
 			shown.Add(what);
 			if (rewarded && JAllCalls.instance)
@@ -37,8 +37,9 @@ public class AdNetwork : MonoBehaviour
 		return show;
 	}
 
-	protected void Screen(bool shown, string kind)
+	// What the network puts on the device's screen, e.g. "shows interstitial", "has no banner".
+	protected void Screen(string what)
 	{
-		EngineLoop.Device.Add("ad: " + GetType().Name + (shown ? " shows " : " has no ") + kind);
+		EngineLoop.Device.Add("ad: " + GetType().Name + " " + what);
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for the game's Google Mobile Ads service (banner, interstitial, rewarded video; not the SDK).
-using UnityEngine;
-
 public class JGoogleAds : AdNetwork
 {
 	public static JGoogleAds instance;
@@ -11,18 +9,18 @@ public class JGoogleAds : AdNetwork
 	public void ShowBanner()
 	{
 		if (!hasFill)
-			Screen(false, "banner");
+			Screen("has no banner");
 		else if (!bannerShown) {
 			bannerShown = true;
 			shown.Add("banner");
-			Screen(true, "banner");
+			Screen("shows banner");
 		}
 	}
 
 	public void HideBanner()
 	{
 		if (bannerShown)
-			EngineLoop.Device.Add("ad: JGoogleAds hides banner");
+			Screen("hides banner");
 		bannerShown = false;
 	}
 	public void RequestInterestial() { interstitialLoaded |= hasFill; }

@@ -104,8 +104,10 @@ public class SPFacebook : MonoBehaviour
 	public void LoadUserData()
 	{
 		StartCoroutine(Answer(false, () => {
-			if (IsLoggedIn) userInfo = new FB_UserInfo { Id = "100001", Name = "Player" };
-			if (IsLoggedIn) EngineLoop.Device.Add("Facebook: user data loaded");
+			if (IsLoggedIn) {
+				userInfo = new FB_UserInfo { Id = "100001", Name = "Player" };
+				EngineLoop.Device.Add("Facebook: user data loaded");
+			}
 			if (OnUserDataRequestCompleteAction != null) OnUserDataRequestCompleteAction(new FB_Result(IsLoggedIn ? null : "not logged in"));
 		}));
 	}
