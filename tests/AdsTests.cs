@@ -22,12 +22,16 @@ public class AdsTests
 		Assert.True(Icons().All(i => i.url != "") && JMoreGamesManager.instance.smallAdIcon.url != "");
 	}
 
-	// The config server answers `xml`: Player.Start has set JAds.xmlUrl and JAdController read it on the first frame,
-	// so the test points it at its own file, drops the services object and loads Menu: the host builds services anew.
+	// The config server answers `xml` (null: no answer, the device is offline): Player.Start has set JAds.xmlUrl and
+	// JAdController read it on the first frame, so the test points it at its own file, drops the services object and
+	// loads Menu: the host builds services anew.
 	static void Answer(string xml)
 	{
 		string file = Path.Combine(Path.GetTempPath(), "ads-answer.xml");
-		File.WriteAllText(file, xml);
+		if (xml == null)
+			File.Delete(file);
+		else
+			File.WriteAllText(file, xml);
 		JAds.xmlUrl = new Uri(file).AbsoluteUri;
 		Object.Destroy(JAllCalls.instance.gameObject);
 		SceneManager.LoadScene("Menu");
@@ -51,7 +55,8 @@ public class AdsTests
 			.Where(p => p.activeInHierarchy).Select(p => p.name)) + (m.adCanvas.enabled ? "" : "hidden");
 	}
 
-	// A1 ad config: the server's XML sets the house-ad icons and links; an answer without ServerXML -> the default XML
+	// A1 ad config: the server's XML sets the house-ad icons and links; an answer without ServerXML, a malformed one or
+	// none (offline) -> the default XML
 	[Fact]
 	public void ServerConfigSetsHouseAdsAndAnAnswerWithoutItFallsBackToTheDefault()
 	{
@@ -60,10 +65,12 @@ public class AdsTests
 			string.Join(" ", Icons().Select(i => i.adImage.sprite != null ? i.url.Replace(Store, "") : "none")));
 		Assert.StartsWith(Store, JMoreGamesManager.instance.smallAdIcon.url);
 
-		Answer("<html>offline</html>");
-		Assert.All(Icons(), i => Assert.Equal("", i.url));	// the default shows no more games
-		Player.Run("wait 20");	// its pages still show ads: level selection -> AppLovin
-		Assert.Equal("AppLovin", Network(() => Session.Run("Menu.OnPlay", "wait 2")));
+		foreach (string answer in new[] { "<html>offline</html>", "<ServerXML><adsController><canShowAds>1", null }) {
+			Answer(answer);
+			Assert.All(Icons(), i => Assert.Equal("", i.url));	// the default shows no more games
+			Player.Run("wait 20");	// its pages still show ads: level selection -> AppLovin
+			Assert.Equal("AppLovin", Network(() => Session.Run("Menu.OnPlay", "wait 2")));
+		}
 		JAllCalls.instance.ShowMoreGamesConfirm();
 		Assert.Equal(JAds.moreGameUrlAndroid, EngineLoop.OpenedUrls.Last());
 		Assert.Empty(EngineLoop.Errors);

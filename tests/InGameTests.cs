@@ -333,7 +333,8 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G15 the other help points reach the tutorial: turns, brake, and a crash (told first on level 1)
+	// G15 the other help points reach the tutorial: turns, brake, and a crash (told first on level 1); a help point sends
+	// its own message, not a crash
 	[Fact]
 	public void HelpPointsReachTheTutorial()
 	{
@@ -349,6 +350,10 @@ public class InGameTests
 		Assert.False(On("levelFailedPage"));
 		Session.Run("wait 7");
 		Assert.True(On("levelFailedPage"));
+		Session.InGame(3);
+		GameObject.Find("HelpBreak").GetComponent<HelpPoint>().SendMessageToHelp();	// its message, not a crash
+		Session.Run("wait 2.1");
+		Assert.True(On("breakHelpAnim") && !On("levelFailedPage"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 

@@ -33,10 +33,11 @@ public class FB_UserInfo
 		}
 	}
 
+	// the image of that size once it has been loaded, else null
 	public Texture2D GetProfileImage(FB_ProfileImageSize size)
 	{
-		LoadProfileImage(size);
-		return images[size];
+		Texture2D image;
+		return images.TryGetValue(size, out image) ? image : null;
 	}
 }
 

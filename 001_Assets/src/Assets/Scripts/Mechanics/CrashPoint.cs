@@ -1,10 +1,15 @@
 using UnityEngine;
 
 // A point where the train crashes: fails the level once, however long the train stays on it.
-public class CrashPoint : HelpPoint
+public class CrashPoint : MonoBehaviour
 {
+	bool isCrashed;
+
 	public void DoCrash()
 	{
-		SendMessageToHelp();
+		if (isCrashed)
+			return;
+		isCrashed = true;
+		GameManager.instance.LevelFailedByCrash();
 	}
 }

@@ -13,6 +13,6 @@ public class HelpPoint : MonoBehaviour {
         
         isMessaged = true;
         
-        GameManager.instance.LevelFailedByCrash();
+        TutotorialController.instance.HelpFor(helpMsg);
     }
 }

@@ -309,7 +309,7 @@ public class GameManager : MonoBehaviour
     {
         speedLimitText.text = string.Empty + limt;
         int newVal = (int)speedSlider.value * maxSliderValue;
-        if (newVal > speedLimit)
+        if (newVal > limt)
         {
             speedLimitText.color = Color.red;
             speedLimitText.GetComponent<Animator>().SetInteger("Index", 1);
@@ -646,11 +646,12 @@ public class GameManager : MonoBehaviour
 
     public void LevelFailedByCrash()
     {
+        if (isPageThere)
+            return;
         if (PlayerPrefs.GetString("Sound") != "Off")
             Instantiate(Resources.Load("CrashSource"));
         trainSource.volume = 0;
         stopTimer = false;
-        isPageThere = false;
         _trainCam = GameObject.FindWithTag("TrainCam");
         _trainCam.transform.parent.transform.parent = null;
         iTween.MoveTo(_trainCam.gameObject, iTween.Hash("y", 0, "x", 2.07f, "z", 13.03f, "islocal", true, "time", 2, "delay", 0, "easetype", iTween.EaseType.linear,
@@ -784,7 +785,7 @@ public class GameManager : MonoBehaviour
         if (!isPageThere)
         {
             if (trainRoutine == null)
-                StartCoroutine(StopTrain());
+                trainRoutine = StartCoroutine(StopTrain());
             stopTimer = true;
             isPageThere = true;
             saveObj.SetActive(true);

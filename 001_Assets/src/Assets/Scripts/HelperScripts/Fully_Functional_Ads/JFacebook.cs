@@ -42,6 +42,7 @@ public class JFacebook : MonoBehaviour
     {
         if(SPFacebook.Instance.IsInited)
         { 
+            SPFacebook.OnAuthCompleteAction -= OnAuth;
             SPFacebook.OnAuthCompleteAction += OnAuth;
             SPFacebook.Instance.Login();
         }
@@ -144,7 +145,7 @@ public class JFacebook : MonoBehaviour
         {
             IsUserInfoLoaded = true;
 
-            SPFacebook.Instance.userInfo.LoadProfileImage(FB_ProfileImageSize.square);
+            SPFacebook.Instance.userInfo.LoadProfileImage(FB_ProfileImageSize.large);
             Texture2D img = SPFacebook.Instance.userInfo.GetProfileImage(FB_ProfileImageSize.large);
 
             ConvertTextureToSprite(img, out _UserProfileImage);

@@ -55,19 +55,30 @@ public class JAdController : MonoBehaviour
                 }
                 else
                 {
-                    TextReader reader = new StringReader(defaultXml.ToString());
-                    XmlSerializer serializer = new XmlSerializer(typeof(ServerXML));
-                    serverXml = serializer.Deserialize(reader) as ServerXML;
-
-                    SetHouseAdsAndAdsControled();
+                    LoadDefaultXml();
                 }
             }
             catch (System.Exception e)
             {
                 Debug.Log("Something Went worng");
+                LoadDefaultXml();
             }
         }        
+        else
+        {
+            LoadDefaultXml();
+        }
 	}
+
+    // The config that ships with the game: for an answer that is not a config, a malformed one, or no answer
+    private void LoadDefaultXml()
+    {
+        TextReader reader = new StringReader(defaultXml.ToString());
+        XmlSerializer serializer = new XmlSerializer(typeof(ServerXML));
+        serverXml = serializer.Deserialize(reader) as ServerXML;
+
+        SetHouseAdsAndAdsControled();
+    }
 
     private void SetHouseAdsAndAdsControled()
     {
@@ -77,7 +88,7 @@ public class JAdController : MonoBehaviour
             StartCoroutine(LoadTexture(JMoreGamesManager.instance.exit1GameIcon, imagePathUrl + string.Empty + serverXml.exitGameData.appId + string.Empty + serverXml.exitGameData.imageUrlExtraString + ".jpg", serverXml.exitGameData.url));
             StartCoroutine(LoadTexture(JMoreGamesManager.instance.bigAdIcon, imagePathUrl + string.Empty + serverXml.bigAdGameData.appId + string.Empty + serverXml.bigAdGameData.imageUrlExtraString + ".jpg", serverXml.bigAdGameData.url));
 
-            for (int i = 0; i < serverXml.moreGamesData.Length; i++)
+            for (int i = 0; i < serverXml.moreGamesData.Length && i < JMoreGamesManager.instance.moreGamesIcon.Length; i++)
             {
                 StartCoroutine(LoadTexture(JMoreGamesManager.instance.moreGamesIcon[i], imagePathUrl + string.Empty + serverXml.moreGamesData[i].appId + string.Empty + serverXml.moreGamesData[i].imageUrlExtraString + ".jpg", serverXml.moreGamesData[i].url));
                 
@@ -88,7 +99,8 @@ public class JAdController : MonoBehaviour
             }
 
             int rand = Random.Range(0,serverXml.moreGamesData.Length);
-            StartCoroutine(LoadTexture(JMoreGamesManager.instance.smallAdIcon, imagePathUrl + string.Empty + serverXml.moreGamesData[rand].appId + string.Empty + serverXml.moreGamesData[rand].imageUrlExtraString + ".jpg", serverXml.moreGamesData[rand].url));
+            if (serverXml.moreGamesData.Length > 0)
+                StartCoroutine(LoadTexture(JMoreGamesManager.instance.smallAdIcon, imagePathUrl + string.Empty + serverXml.moreGamesData[rand].appId + string.Empty + serverXml.moreGamesData[rand].imageUrlExtraString + ".jpg", serverXml.moreGamesData[rand].url));
         }
     }
 
