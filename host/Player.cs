@@ -52,8 +52,8 @@ public static class Player
 		string rest = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
 		try {
 			Do(command, rest);
-		} catch (FormatException) {
-			Say("bad number in: " + line);
+		} catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException || e is InvalidCastException) {
+			Say("bad argument in: " + line);
 		}
 		if (command != "wait")
 			EngineLoop.Step();

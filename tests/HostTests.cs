@@ -9,6 +9,7 @@ public class HostTests
 	{
 		Player.Start("Menu");
 		Assert.Equal("Menu", EngineLoop.ActiveScene);
+		Assert.StartsWith("bad argument", Player.Run("Menu.OnLevelClick 99999999999"));	// said, and the session goes on
 		Player.Run("wait 1");
 		Player.Run("Menu.OnPlay");
 		Player.Run("wait 1");
