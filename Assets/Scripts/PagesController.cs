@@ -137,14 +137,14 @@ public class PagesController : MonoBehaviour
 		ShowGPlus();
 		previousPage = currentPage;
 		currentPage = "Menu";
-		ShowAdVanceNorvonorAds();
+		ShowAdvanceAd();
 		title._Anim.SetBool("In", true);
 		playbtn._Anim.SetBool("In", true);
 
 	}
 
 
-	void ShowAdVanceNorvonorAds()
+	void ShowAdvanceAd()
 	{
 
 		if (adsCount == 0) {

@@ -49,8 +49,8 @@ public int hoursToGo = 0;
 		{
 					Debug.Log("Sala yah ku update hora");
 							System.TimeSpan ett = new System.TimeSpan(hoursToGo,minuteToGo,secondsToGo);//this will count the time it takes for the timer starts
-							System.DateTime thyme = System.DateTime.Now + ett;
-							PlayerPrefs.SetString(prefString,thyme.ToString());
+							System.DateTime nextTime = System.DateTime.Now + ett;
+							PlayerPrefs.SetString(prefString,nextTime.ToString());
 					UpdateStuff();
 							return emptyText;
 		}
@@ -77,8 +77,8 @@ public int hoursToGo = 0;
 	void StartNextTime ()
 	{
 		System.TimeSpan ett = new System.TimeSpan(hoursToGo,minuteToGo,secondsToGo);//this will count the time it takes for the timer starts
-		System.DateTime thyme = System.DateTime.Now + ett;
-		PlayerPrefs.SetString(prefString,thyme.ToString());
+		System.DateTime nextTime = System.DateTime.Now + ett;
+		PlayerPrefs.SetString(prefString,nextTime.ToString());
 	
 	}
 

@@ -105,11 +105,10 @@ public class TurnerHandler : MonoBehaviour
 
         else if (col.GetComponent<CrashPoint>())
         {
-            TrackCart[] allCof = GameManager.instance.allCart;
-            foreach (TrackCart cof in allCof)
+            foreach (TrackCart cart in GameManager.instance.allCart)
             {
-                if (cof)
-                    cof.enabled = false;
+                if (cart)
+                    cart.enabled = false;
             }
 
             GameManager.instance.EnableDummyCollider();

@@ -112,7 +112,7 @@ public class TutotorialController : MonoBehaviour {
                 BreakHelp();
                 break;
             case "StopNow":
-                CallbackMode1C34inish();
+                CallbackMode1C4Finish();
                 break;
             case "Crash":
                 if (GameData.Level() == 1)
@@ -397,7 +397,7 @@ public class TutotorialController : MonoBehaviour {
 
     }
 
-    public void CallbackMode1C34inish() {
+    public void CallbackMode1C4Finish() {
         if (isInTutorailMode) {
 
             conversationRoutine = StartCoroutine(StartMode1Conversation5());

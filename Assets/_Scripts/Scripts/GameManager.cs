@@ -409,18 +409,18 @@ public class GameManager : MonoBehaviour
         currentXpPoint_Com.text = ": " + currentXp;
         GameData.SetTotalXp(GameData.GetTotalXp() + currentXp);
         totalXpPoints.text = ": " + GameData.GetTotalXp();
-        int stars = (currentXp * 100) / targetXpPoint;
+        int xpPercent = (currentXp * 100) / targetXpPoint;
         int star = 0;
-        if (stars > 75)
+        if (xpPercent > 75)
             star = 3;
-        else if (stars > 60)
+        else if (xpPercent > 60)
             star = 2;
         else
             star = 1;
 
         for (int i = 0; i < star; i++)
         {
-            this.stars[i].SetActive(true);
+            stars[i].SetActive(true);
         }
 
         int val = (star * 100);
@@ -663,8 +663,8 @@ public class GameManager : MonoBehaviour
     {
         if (!crashClip)
             return;
-        GameObject obj11 = Instantiate(crashClip) as GameObject;
-        obj11.transform.position = Camera.main.transform.position;
+        GameObject crashObj = Instantiate(crashClip) as GameObject;
+        crashObj.transform.position = Camera.main.transform.position;
     }
 
     void LoadLevelFailed()

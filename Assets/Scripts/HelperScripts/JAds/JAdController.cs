@@ -39,8 +39,8 @@ public class JAdController : MonoBehaviour
         {
             try
             {
-                string da = www.text;
-                if (da.Contains("ServerXML"))
+                string data = www.text;
+                if (data.Contains("ServerXML"))
                 {
                     XmlDocument doc = new XmlDocument();
                     doc.XmlResolver = null;
