@@ -20,7 +20,7 @@ public class CreateZombieAround : MonoBehaviour
 	{
 		while (true) {
 			for (int i = 0; i < countPerSpawn; i++) {
-				GameObject zombie = Instantiate(zombiePrefab) as GameObject;
+				GameObject zombie = Instantiate(zombiePrefab);
 				zombie.transform.position = transform.position + new Vector3(Random.Range(-radius, radius), 0, Random.Range(-radius, radius));
 			}
 			yield return new WaitForSeconds(interval);

@@ -624,9 +624,8 @@ public class Menu : MonoBehaviour
 			{
 				for (int i = 0; i < lb.Length; i++) 
 				{
-					LevelButton _lb = lb [i];
 					Debug.Log ("Trying to unlock Levels");
-					_lb.CheckLocks ();
+					lb [i].CheckLocks ();
 
 				}
 			}

@@ -87,7 +87,7 @@ public class PagesController : MonoBehaviour
 
 	public void OnClick()
 	{
-		GameObject obj = Instantiate(clickObj) as GameObject;
+		GameObject obj = Instantiate(clickObj);
 		obj.transform.position = Camera.main.transform.position;
 	}
 

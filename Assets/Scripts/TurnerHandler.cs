@@ -68,7 +68,6 @@ public class TurnerHandler : MonoBehaviour
                 
 
                  Debug.Log("Connecting to right");
-                ch = col.GetComponent<ConnecterHandler>();
                 ch.currentTrack.NextTrack = ch.NextconnectingTrack;
                 ch.currentTrack.GetComponent<MeshCollider>().enabled = true;
                 ch.alreadyConnectedTrack.GetComponent<MeshCollider>().enabled = false;
@@ -81,7 +80,6 @@ public class TurnerHandler : MonoBehaviour
                 isconnected = true;
 
                 Debug.Log("Connecting to Left");
-                ch = col.GetComponent<ConnecterHandler>();
                 ch.currentTrack.NextTrack = ch.NextconnectingTrack;
                 ch.currentTrack.GetComponent<MeshCollider>().enabled = true;
                 ch.alreadyConnectedTrack.GetComponent<MeshCollider>().enabled = false;

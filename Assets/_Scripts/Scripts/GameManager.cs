@@ -227,8 +227,8 @@ public class GameManager : MonoBehaviour
 
     public void DollarTaken(int by)
     {
-        GameData.SetDollar(GameData.GetTotalDollar() + (by));
-        dollarTaken += (by);
+        GameData.SetDollar(GameData.GetTotalDollar() + by);
+        dollarTaken += by;
     }
 
     public void GemsTaken(int by)
@@ -245,7 +245,7 @@ public class GameManager : MonoBehaviour
 
     public void AddToTrain(int carriageNo)
     {
-        GameObject carriageObj = Instantiate(carraigeObj[carriageNo]) as GameObject;
+        GameObject carriageObj = Instantiate(carraigeObj[carriageNo]);
         carriageObj.transform.parent = carraigeObj[carriageNo].transform.parent.transform;
         if (lastQNo == 0)
         {
@@ -364,7 +364,7 @@ public class GameManager : MonoBehaviour
     public void ReduceHealth()
     {
         currentHealth -= reduceHealthBy;
-        healthInt.fillAmount = (float)((float)currentHealth / 100.0f);
+        healthInt.fillAmount = currentHealth / 100.0f;
         if (healthInt.fillAmount <= 0.4f)
         {
             healthInt.color = Color.red;
@@ -596,8 +596,7 @@ public class GameManager : MonoBehaviour
 
     void UnlockLevel()
     {
-        int val = GameData.Level() + 1;
-        GameData.UnLockLevel(val);
+        GameData.UnLockLevel(GameData.Level() + 1);
     }
 
     void UnlockAch()
@@ -663,7 +662,7 @@ public class GameManager : MonoBehaviour
     {
         if (!crashClip)
             return;
-        GameObject crashObj = Instantiate(crashClip) as GameObject;
+        GameObject crashObj = Instantiate(crashClip);
         crashObj.transform.position = Camera.main.transform.position;
     }
 
@@ -766,8 +765,7 @@ public class GameManager : MonoBehaviour
 
         int minutes = Mathf.FloorToInt(currentTime / 60f);
         int seconds = Mathf.FloorToInt(currentTime - minutes * 60);
-        string second;
-        second = string.Format("{0:0}:{1:00}", minutes, seconds);
+        string time = string.Format("{0:0}:{1:00}", minutes, seconds);
         if (currentTime <= 0)
         {
             timerText.text = "00:00";
@@ -776,7 +774,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            timerText.text = second;
+            timerText.text = time;
         }
     }
 
@@ -826,7 +824,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < 100; i++)
         {
             yield return new WaitForSeconds(0.01f);
-            saveMeFillBar.fillAmount = (float)i / 100.0f;
+            saveMeFillBar.fillAmount = i / 100.0f;
         }
         OnCloseSaveMe();
     }
