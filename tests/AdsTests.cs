@@ -55,7 +55,7 @@ public class AdsTests
 			.Where(p => p.activeInHierarchy).Select(p => p.name)) + (m.adCanvas.enabled ? "" : "hidden");
 	}
 
-	// A1 ad config: the server's XML sets the house-ad icons and links; an answer without ServerXML, a malformed one or
+	// ad config: the server's XML sets the house-ad icons and links; an answer without ServerXML, a malformed one or
 	// none (offline) -> the default XML
 	[Fact]
 	public void ServerConfigSetsHouseAdsAndAnAnswerWithoutItFallsBackToTheDefault()
@@ -76,7 +76,7 @@ public class AdsTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// A2 page ads: a page's ad reaches the network the config names, no more often than the interstitial gap (20 s)
+	// page ads: a page's ad reaches the network the config names, no more often than the interstitial gap (20 s)
 	[Fact]
 	public void PageAdsReachTheirNetworkNoMoreOftenThanTheGap()
 	{
@@ -103,7 +103,7 @@ public class AdsTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// A3 house-ad pages: more games alert and page, exit 1 and 2, big ad, banner; an icon opens its game; hide all
+	// house-ad pages: more games alert and page, exit 1 and 2, big ad, banner; an icon opens its game; hide all
 	[Fact]
 	public void HouseAdPagesShowOneAtATimeAndOpenTheirGames()
 	{
@@ -129,7 +129,7 @@ public class AdsTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// A4 interstitials Google -> AppLovin -> Unity; rewarded Unity -> AppLovin -> Google, each reward reaching Menu
+	// interstitials Google -> AppLovin -> Unity; rewarded Unity -> AppLovin -> Google, each reward reaching Menu
 	[Fact]
 	public void InterstitialsAndRewardedVideosGoThroughTheNetworksInOrder()
 	{
@@ -144,7 +144,7 @@ public class AdsTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// A5 AppLovin: a failed load loads again (interstitial and rewarded), and so does a hidden ad
+	// AppLovin: a failed load loads again (interstitial and rewarded), and so does a hidden ad
 	[Fact]
 	public void AppLovinLoadsAgainWhenALoadFailsOrAnAdIsHidden()
 	{
@@ -166,7 +166,7 @@ public class AdsTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// A6 Facebook: init, sign in, post from the menu's share, user data with its picture, friends, invite
+	// Facebook: init, sign in, post from the menu's share, user data with its picture, friends, invite
 	[Fact]
 	public void FacebookSignsInPostsLoadsDataAndInvites()
 	{
@@ -187,7 +187,7 @@ public class AdsTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// A7 purchases: an item goes to billing, which answers unpaid; a paid answer reaches the store page
+	// purchases: an item goes to billing, which answers unpaid; a paid answer reaches the store page
 	[Fact]
 	public void ItemPurchaseGoesToBillingWhichAnswersUnpaid()
 	{

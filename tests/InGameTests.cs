@@ -14,7 +14,7 @@ public class InGameTests
 	static string Cam() => GameObject.FindWithTag("TrainCam").transform.localPosition.ToString();
 	static int Clones(string name) => EngineLoop.SceneObjects().Count(go => go.name == name + "(Clone)");
 
-	// G1 level start -> the saved level's object and train, timer, speed limit, currency, XP and stops
+	// level start -> the saved level's object and train, timer, speed limit, currency, XP and stops
 	[Fact]
 	public void LevelStartShowsTheSavedLevelAndTrain()
 	{
@@ -33,7 +33,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G2 drive: speed slider -> speed text, train sound, over-the-limit warning, track speed
+	// drive: speed slider -> speed text, train sound, over-the-limit warning, track speed
 	[Fact]
 	public void SpeedSliderDrivesTheTrain()
 	{
@@ -55,7 +55,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G3 speed-limit zones: under the limit to the zone's end -> +250 XP; over -> lost; a limit zone changes the limit
+	// speed-limit zones: under the limit to the zone's end -> +250 XP; over -> lost; a limit zone changes the limit
 	[Fact]
 	public void SpeedLimitZonesGiveOrLoseTheirPoints()
 	{
@@ -77,7 +77,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G4 horn held 0.8 s or more during a horn message -> +100 XP; a short blow gives nothing
+	// horn held 0.8 s or more during a horn message -> +100 XP; a short blow gives nothing
 	[Fact]
 	public void HornHeldDuringAHornMessageGivesPoints()
 	{
@@ -91,7 +91,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G5 camera switch, indication hand and brake hand messages
+	// camera switch, indication hand and brake hand messages
 	[Fact]
 	public void CameraAndHandMessages()
 	{
@@ -105,7 +105,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G6 junction: only the turner slider on the junction's side connects the next track, the crash object goes
+	// junction: only the turner slider on the junction's side connects the next track, the crash object goes
 	// and the speed is handed on; a later junction switches too
 	[Fact]
 	public void TurnerSliderSwitchesJunctions()
@@ -128,7 +128,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G7 stop 3 s at the destination -> level complete: XP, stars, coins, next level, score, achievement
+	// stop 3 s at the destination -> level complete: XP, stars, coins, next level, score, achievement
 	[Fact]
 	public void StoppingAtTheDestinationCompletesTheLevel()
 	{
@@ -147,7 +147,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G8 crash point -> carts stop, dummy colliders, camera moves, level failed, once however long the train stays
+	// crash point -> carts stop, dummy colliders, camera moves, level failed, once however long the train stays
 	[Fact]
 	public void CrashPointFailsTheLevelOnce()
 	{
@@ -165,7 +165,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G9 timer runs out -> save-me page -> rewarded video: 30 s more; next time the window closes -> level failed
+	// timer runs out -> save-me page -> rewarded video: 30 s more; next time the window closes -> level failed
 	[Fact]
 	public void SaveMeGivesMoreTimeOrFails()
 	{
@@ -186,7 +186,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G10 pause/resume, retry reloads InGame, home goes to the menu
+	// pause/resume, retry reloads InGame, home goes to the menu
 	[Fact]
 	public void PauseRetryAndHome()
 	{
@@ -206,7 +206,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G10 next goes to the menu; every fourth completion the rate panel: rate now, later, never; none once rated
+	// next goes to the menu; every fourth completion the rate panel: rate now, later, never; none once rated
 	[Fact]
 	public void NextAndTheRatePanel()
 	{
@@ -242,7 +242,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G11 add carriages to the train
+	// add carriages to the train
 	[Fact]
 	public void CarriagesJoinTheTrain()
 	{
@@ -257,7 +257,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G12 railway gate closes on its trigger (red lights blink, obstacle, crossing car moves) and reopens; the train gate opens
+	// railway gate closes on its trigger (red lights blink, obstacle, crossing car moves) and reopens; the train gate opens
 	[Fact]
 	public void RailwayGatesCloseAndOpen()
 	{
@@ -276,7 +276,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G13 health falls -> red at 40% or less, level failed at 0
+	// health falls -> red at 40% or less, level failed at 0
 	[Fact]
 	public void HealthRunsOut()
 	{
@@ -295,7 +295,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G14 watch a video for 250 coins in game
+	// watch a video for 250 coins in game
 	[Fact]
 	public void VideoForCoins()
 	{
@@ -307,7 +307,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G15 level 1 tutorial: the slider is held while it talks; accelerate, brake, drive, stop at its help points -> complete
+	// level 1 tutorial: the slider is held while it talks; accelerate, brake, drive, stop at its help points -> complete
 	[Fact]
 	public void LevelOneTutorial()
 	{
@@ -333,7 +333,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G15 the other help points reach the tutorial: turns, brake, and a crash (told first on level 1); a help point sends
+	// the other help points reach the tutorial: turns, brake, and a crash (told first on level 1); a help point sends
 	// its own message, not a crash
 	[Fact]
 	public void HelpPointsReachTheTutorial()
@@ -357,7 +357,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G16 ghost tutorial: talk, tap the ghost, final talk -> timer and ghosts; finish -> menu at level 1
+	// ghost tutorial: talk, tap the ghost, final talk -> timer and ghosts; finish -> menu at level 1
 	[Fact]
 	public void GhostTutorial()
 	{
@@ -383,7 +383,7 @@ public class InGameTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// G17 tracks get their meshes back at start
+	// tracks get their meshes back at start
 	[Fact]
 	public void TracksGetTheirMeshesBack()
 	{
@@ -398,7 +398,7 @@ public class InGameTests
 		void GainSomethingByTime() { gifts++; }
 	}
 
-	// G18 SubTimer counts down to its saved time (starting one when none is stored) and sends GainSomethingByTime when due
+	// SubTimer counts down to its saved time (starting one when none is stored) and sends GainSomethingByTime when due
 	[Fact]
 	public void SubTimerCountsDownAndGives()
 	{

@@ -18,7 +18,7 @@ public class MenuTests
 		Session.Run("wait 1", "Menu.OnPlay", "wait 1", "tap Level1Play", "wait 1");
 	}
 
-	// M1 open the menu: coins, music from the saved setting; big ad on the first visit and from the fifth, the menu page's ad between
+	// open the menu: coins, music from the saved setting; big ad on the first visit and from the fifth, the menu page's ad between
 	[Fact]
 	public void OpeningTheMenuShowsCoinsSetsMusicAndTheAdvanceAd()
 	{
@@ -41,7 +41,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M2 settings: music off and on (Menu's music follows); the click sound only while sound is on
+	// settings: music off and on (Menu's music follows); the click sound only while sound is on
 	[Fact]
 	public void SettingsSwitchMusicAndClickSound()
 	{
@@ -58,7 +58,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M3 level selection: buttons show locked/unlocked (level 1 always open); an unlocked level opens train selection
+	// level selection: buttons show locked/unlocked (level 1 always open); an unlocked level opens train selection
 	[Fact]
 	public void LevelButtonsShowLocksAndAnUnlockedLevelOpensTrains()
 	{
@@ -77,7 +77,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M4 train selection: next/previous show speed, gauge, handling, price and lock; Train2 asks for Google sign-in
+	// train selection: next/previous show speed, gauge, handling, price and lock; Train2 asks for Google sign-in
 	[Fact]
 	public void NextAndPreviousShowEachTrain()
 	{
@@ -100,7 +100,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M5 buy a train with coins: unlocked, coins taken, success popup
+	// buy a train with coins: unlocked, coins taken, success popup
 	[Fact]
 	public void BuyingATrainTakesCoinsAndUnlocksIt()
 	{
@@ -116,7 +116,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M6 select the train: the loading bar fills, then InGame with that train and its speed saved
+	// select the train: the loading bar fills, then InGame with that train and its speed saved
 	[Fact]
 	public void SelectingATrainFillsTheBarAndLoadsInGame()
 	{
@@ -136,7 +136,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M7 Google sign-in unlocks Train2 once, with the success popup and the sign-out face; sign-out gives the sign-in face
+	// Google sign-in unlocks Train2 once, with the success popup and the sign-out face; sign-out gives the sign-in face
 	[Fact]
 	public void GoogleSignInUnlocksTrain2Once()
 	{
@@ -155,7 +155,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M8 rewarded videos: unlock the clicked locked level; +500; +1000; three in a row +1500; five in a row +4000
+	// rewarded videos: unlock the clicked locked level; +500; +1000; three in a row +1500; five in a row +4000
 	[Fact]
 	public void RewardedVideosUnlockTheLevelAndGiveCoins()
 	{
@@ -181,7 +181,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M9 Facebook like: back in the game after 8 s -> +1000 coins and the popup
+	// Facebook like: back in the game after 8 s -> +1000 coins and the popup
 	[Fact]
 	public void FacebookLikeRewardsAReturnAfterEightSeconds()
 	{
@@ -194,7 +194,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M10 back key and back button: train selection -> level selection -> menu; settings -> menu; exit popup; quit
+	// back key and back button: train selection -> level selection -> menu; settings -> menu; exit popup; quit
 	[Fact]
 	public void BackWalksThePagesToTheExitPopupAndQuits()
 	{
@@ -218,7 +218,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M11 the store opens and goes back to the page it came from
+	// the store opens and goes back to the page it came from
 	[Fact]
 	public void StoreGoesBackToThePageItCameFrom()
 	{
@@ -237,7 +237,7 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// M12 rate, share (the first signs in to Facebook, the next posts), more games, leaderboard, achievements
+	// rate, share (the first signs in to Facebook, the next posts), more games, leaderboard, achievements
 	[Fact]
 	public void RateShareMoreGamesAndGoogleBoards()
 	{

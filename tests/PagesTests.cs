@@ -16,7 +16,7 @@ public class PagesTests
 			Session.Run("PagesController." + h, "wait 0.6");
 	}
 
-	// P1 menu -> level selection -> train selection, settings and store pages and back
+	// menu -> level selection -> train selection, settings and store pages and back
 	[Fact]
 	public void WalksThePagesAndBack()
 	{
@@ -49,7 +49,7 @@ public class PagesTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// P2 level select: locked -> unlock panel; unlocked -> train selection in mode 1
+	// level select: locked -> unlock panel; unlocked -> train selection in mode 1
 	[Fact]
 	public void LockedLevelAsksToUnlockAndOpenLevelGoesToTrains()
 	{
@@ -68,7 +68,7 @@ public class PagesTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// P3 browse trains; buy with dollars -> unlock message
+	// browse trains; buy with dollars -> unlock message
 	[Fact]
 	public void BrowsesTrainsAndBuysOneWithDollars()
 	{
@@ -94,7 +94,7 @@ public class PagesTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// P4 unlock all levels for 20 gems; each LevelLocker shows its lock only while its level is locked, and refreshes
+	// unlock all levels for 20 gems; each LevelLocker shows its lock only while its level is locked, and refreshes
 	[Fact]
 	public void UnlocksAllLevelsForGemsAndTheLocksRefresh()
 	{
@@ -117,7 +117,7 @@ public class PagesTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// P4 20- and 200-gem packs go to billing, unpaid grants nothing, a paid pack adds its gems; 200 dollars for 5 gems
+	// 20- and 200-gem packs go to billing, unpaid grants nothing, a paid pack adds its gems; 200 dollars for 5 gems
 	[Fact]
 	public void GemPacksGoToBillingAndGemsBuyDollars()
 	{
@@ -159,7 +159,7 @@ public class PagesTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// P5 play -> loading dots -> InGame; ghost mode -> TutorialGhost in mode 0
+	// play -> loading dots -> InGame; ghost mode -> TutorialGhost in mode 0
 	[Fact]
 	public void PlaysThroughLoadingDotsOrInGhostMode()
 	{
@@ -179,7 +179,7 @@ public class PagesTests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// P6 exit page by Escape or button; quit
+	// exit page by Escape or button; quit
 	[Fact]
 	public void ExitPageByEscapeOrButtonAndQuit()
 	{
